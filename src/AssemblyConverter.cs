@@ -29,7 +29,7 @@ namespace Unity.IL2CPP
                     writer.WriteLine("void {0}()\n{{\nMETHOD({1}, {2}, {3});", Name(method), method.Parameters.Count,
                         method.Body.Variables.Count, method.ReturnType.MetadataType == MetadataType.Void ? 0 : 1);
                     foreach (var instruction in method.Body.Instructions)
-                        writer.WriteLine("IL_{0:x4}: {1}({2});", instruction.Offset, instruction.OpCode.Code, Operand(instruction.Operand));
+                        writer.WriteLine("{0}: {1}({2});", Operand(instruction), instruction.OpCode.Code, Operand(instruction.Operand));
                     writer.WriteLine("}");
                 }
                 if (module.EntryPoint != null)
